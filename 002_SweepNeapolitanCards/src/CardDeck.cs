@@ -1,0 +1,56 @@
+using System;
+using System.Reflection;
+using System.Resources;
+using System.Text;
+using System.Threading;
+using System.Globalization;
+using Sweep.Plugins;
+
+namespace Sweep.NeapolitanCards
+{
+	public class CardDeck: IPlugin, IDisposable
+	{
+		private Assembly thisExe;
+		private ResourceManager resources;
+		private string name;
+		private string version;
+
+		public CardDeck()
+		{
+			// Changes the calling thread's culture, which is the host's thread, and must run
+			// before the menu text is read so the localized name follows it.
+			Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture(CultureInfo.CurrentCulture.Name);
+			Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture;
+
+			resources = new ResourceManager(typeof(CardDeck));
+			thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+
+			name = resources.GetString("menuItem.Text");
+
+			AssemblyName assemblyName = thisExe.GetName();
+			version = assemblyName.Version.ToString();
+		}
+
+		public ResourceManager PerformAction()
+		{
+			// Each call builds a new manager that the caller owns; Dispose does not release it.
+			ResourceManager manager = new ResourceManager("Sweep.NeapolitanCards.MazzoNapoli", thisExe);
+			return manager;
+		}
+		
+		public void Dispose()
+		{
+			resources.ReleaseAllResources();
+		}
+
+		public string Name
+		{
+			get { return name; }
+		}
+
+		public string Version
+		{
+			get { return version; }
+		}
+	}
+}
