@@ -5,6 +5,11 @@ using System.Drawing.Imaging;
 namespace Sweep
 {
     /// <summary>
+    /// I semi, nell'ordine delle lettere B, C, D, S delle immagini.
+    /// </summary>
+    internal enum Suit { Clubs, Cups, Coins, Swords }
+
+    /// <summary>
     /// Classe Card.
     /// Rappresenta una carta da gioco.
     /// </summary>

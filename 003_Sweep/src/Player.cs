@@ -4,9 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Globalization;
-using PluginSDK;
-using PluginSDK.AI;
-using PluginSDK.AI.Player;
 
 namespace Sweep
 {

@@ -29,6 +29,11 @@ namespace Sweep
 	}
 
 	internal delegate void CardEventHandler(object sender,CardEventArgs e);
+
+	/// <summary>
+	/// Where a turned card lies: on the table or in the player's hand.
+	/// </summary>
+	internal enum FromWhere { Table, Hand }
 	
 	internal class CardEventArgs : System.EventArgs
 	{
@@ -317,7 +322,7 @@ namespace Sweep
 		{
 			if(computerThinkingThread!=null)
 			{
-				if(e.FromTable==FromWhere.TheDeck)
+				if(e.FromTable==FromWhere.Hand)
 				{
 					computerThinkingThread.Join(100);
 					Sound turnCardSound=new Sound(SharedResources.CardTurningSound);
