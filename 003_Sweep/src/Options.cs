@@ -28,7 +28,7 @@ namespace Sweep
         /// <summary>
         /// Nome del giocatore umano di default.
         /// </summary>
-        static string playerName;
+        static string playerName = "Player1";
 
         /// <summary>
         /// Numero di partite giocate durante l'esecuzione del gioco.
@@ -297,8 +297,8 @@ namespace Sweep
             // OpenSubKey returns null when the key is absent, and then every field keeps its
             // current value.
             RegistryKey rk = Registry.CurrentUser.OpenSubKey(registryPath);
-            /* Se non esiste la chiave di Registry non lo inizializzo
-             * lascio che sia il Main ad effettuarlo
+            /* Se non esiste la chiave di Registry le opzioni
+             * restano ai valori iniziali dei campi
              */
             if (rk != null)
             {
