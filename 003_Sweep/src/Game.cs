@@ -149,6 +149,9 @@ namespace Sweep
 			dealer.Reset();
 			theTable.Reset();
 			hand = 0;
+			// The old dealer's undealt cards go back to the new dealer, so a new game has all 40.
+			player1.Deck.Deck.AddRange(player2.Deck.Deck);
+			player2.Deck.EmptyDeck();
 			dealer = player1;
 			player2.Deck.Visible = false;
 			dealer.HideCardsInHand = true;
