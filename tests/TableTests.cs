@@ -1,0 +1,48 @@
+using System.Collections;
+using Xunit;
+
+namespace Sweep.Tests
+{
+	public class TableTests
+	{
+		private static string Keys(ArrayList combination)
+		{
+			string keys = "";
+			foreach (Card card in combination)
+			{
+				keys += "BCDS"[(int)card.CardSuit].ToString() + card.CardValue + " ";
+			}
+			return keys.Trim();
+		}
+
+		[Fact]
+		public void ACardOfTheSameValueIsTheOnlyCapture()
+		{
+			Table table = Play.NewGame().TheTable;
+			table.TakeCard(Play.Card("B3"));
+			table.TakeCard(Play.Card("D7"));
+			table.TakeCard(Play.Card("S4"));
+
+			ArrayList combinations = table.GetAllCombinations(Play.Card("C7"));
+
+			Assert.Equal("C7 D7", Keys((ArrayList)Assert.Single(combinations)));
+		}
+
+		[Fact]
+		public void SumsOfTwoThreeAndFourCardsAreFound()
+		{
+			Table table = Play.NewGame().TheTable;
+			foreach (string key in new[] { "B1", "C2", "D3", "S4" })
+			{
+				table.TakeCard(Play.Card(key));
+			}
+
+			ArrayList seven = table.GetAllCombinations(Play.Card("B7"));
+			ArrayList ten = table.GetAllCombinations(Play.Card("C10"));
+
+			Assert.Equal(new[] { "B7 D3 S4", "B7 B1 C2 S4" }, new[] { Keys((ArrayList)seven[0]), Keys((ArrayList)seven[1]) });
+			Assert.Equal(2, seven.Count);
+			Assert.Equal("C10 B1 C2 D3 S4", Keys((ArrayList)Assert.Single(ten)));
+		}
+	}
+}
