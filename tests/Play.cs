@@ -70,6 +70,14 @@ namespace Sweep.Tests
 			return new Card(short.Parse(key.Substring(1)), (Suit)"BCDS".IndexOf(key[0]), (Image)SharedResources.Resource.GetObject(key));
 		}
 
+		internal static void Lay(Table table, params string[] keys)
+		{
+			foreach (string key in keys)
+			{
+				table.TakeCard(Card(key));
+			}
+		}
+
 		/// <summary>
 		/// Closes each dialog (message box, scoreboard) that the action opens, as its button would.
 		/// </summary>

@@ -9,18 +9,10 @@ namespace Sweep.Tests
 		private Player Human { get { return game.Player2; } }
 		private Table Table { get { return game.TheTable; } }
 
-		private void Lay(params string[] keys)
-		{
-			foreach (string key in keys)
-			{
-				Table.TakeCard(Play.Card(key));
-			}
-		}
-
 		[Fact]
 		public void TheHumanTakesTheSelectedCardOfTheSameValue()
 		{
-			Lay("S4", "C3");
+			Play.Lay(Table, "S4", "C3");
 			Human.TakeCard(Play.Card("D4"));
 			Human.TakeCard(Play.Card("B9"));
 			bool tookCards = false;
@@ -43,7 +35,7 @@ namespace Sweep.Tests
 		[InlineData(0, 0, 0)]
 		public void ClearingTheTableIsASweepButWithTheLastCardOfTheHand(short otherCards, short deckCards, short sweeps)
 		{
-			Lay("S3", "C4");
+			Play.Lay(Table, "S3", "C4");
 			Human.TakeCard(Play.Card("B7"));
 
 			Human.SelectCard(1);
@@ -59,7 +51,7 @@ namespace Sweep.Tests
 		[Fact]
 		public void ACardThatTakesNothingIsLaidOnTheTable()
 		{
-			Lay("S4");
+			Play.Lay(Table, "S4");
 			Human.TakeCard(Play.Card("B9"));
 
 			Human.SelectCard(1);
@@ -72,7 +64,7 @@ namespace Sweep.Tests
 		[Fact]
 		public void AWrongSumClearsTheSelectionAndKeepsTheCard()
 		{
-			Lay("S4", "C3");
+			Play.Lay(Table, "S4", "C3");
 			Human.TakeCard(Play.Card("B9"));
 
 			Human.SelectCard(1);
@@ -90,7 +82,7 @@ namespace Sweep.Tests
 		[InlineData(new short[] { 2, 3 })]
 		public void AMissedCaptureOrASumBesideACardOfTheSameValueIsRefused(short[] selected)
 		{
-			Lay("S4", "C1", "B3");
+			Play.Lay(Table, "S4", "C1", "B3");
 			Human.TakeCard(Play.Card("D4"));
 
 			Human.SelectCard(1);
@@ -109,26 +101,14 @@ namespace Sweep.Tests
 		public void TheComputerTurnsItsBestCaptureAndPlaysIt()
 		{
 			Player computer = game.Player1;
-			Lay("B3", "D7", "S4");
+			Play.Lay(Table, "B3", "D7", "S4");
 			computer.TakeCard(Play.Card("S3"));
 			computer.TakeCard(Play.Card("C7"));
 			computer.TakeCard(Play.Card("B9"));
 			string turned = "";
-			computer.CardHasBeenTurned += delegate(object sender, CardEventArgs e)
-			{
-				turned += e.FromTable + " " + e.CardId + "; ";
-				if (e.FromTable == FromWhere.Hand)
-				{
-					computer.SelectCard(e.CardId);
-				}
-				else
-				{
-					Table.SelectCard(e.CardId);
-				}
-			};
+			computer.CardHasBeenTurned += delegate(object sender, CardEventArgs e) { turned += e.FromTable + " " + e.CardId + "; "; };
 
-			computer.FindBestCard(Table);
-			computer.PlayCard(Table, 3, 30);
+			Play.Move(game, computer, Human);
 
 			Assert.Equal("Table 2; Hand 2; ", turned);
 			Assert.True(computer.SevenCoins);
@@ -138,7 +118,7 @@ namespace Sweep.Tests
 		[Fact]
 		public void HoldingTheButtonOnTheTakenPileShowsTheLastCapture()
 		{
-			Lay("S4");
+			Play.Lay(Table, "S4");
 			Human.TakeCard(Play.Card("D4"));
 			Human.SelectCard(1);
 			Table.SelectCard(1);

@@ -19,9 +19,7 @@ namespace Sweep.Tests
 		public void ACardOfTheSameValueIsTheOnlyCapture()
 		{
 			Table table = Play.NewGame().TheTable;
-			table.TakeCard(Play.Card("B3"));
-			table.TakeCard(Play.Card("D7"));
-			table.TakeCard(Play.Card("S4"));
+			Play.Lay(table, "B3", "D7", "S4");
 
 			ArrayList combinations = table.GetAllCombinations(Play.Card("C7"));
 
@@ -32,10 +30,7 @@ namespace Sweep.Tests
 		public void SumsOfTwoThreeAndFourCardsAreFound()
 		{
 			Table table = Play.NewGame().TheTable;
-			foreach (string key in new[] { "B1", "C2", "D3", "S4" })
-			{
-				table.TakeCard(Play.Card(key));
-			}
+			Play.Lay(table, "B1", "C2", "D3", "S4");
 
 			ArrayList seven = table.GetAllCombinations(Play.Card("B7"));
 			ArrayList ten = table.GetAllCombinations(Play.Card("C10"));
