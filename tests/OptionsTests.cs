@@ -1,4 +1,6 @@
+using System;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Sweep.Tests
@@ -26,6 +28,27 @@ namespace Sweep.Tests
 				Assert.Equal("Alice", Options.PlayerName);
 				Assert.True(Options.SevenNil);
 				Assert.True(Options.ViewLastTakenCards);
+			}
+		}
+
+		[Fact]
+		public void ASavedValueThatFailsToDecryptFallsBackAndTheOthersStillLoad()
+		{
+			using (new SavedOptions())
+			{
+				Options.SevenNil = true;
+				Options.PlayerName = "Alice";
+				Options.Save();
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey("TorvoVex\\Scopa"))
+				{
+					key.SetValue("cappotto", Convert.ToBase64String(new byte[16]));
+				}
+				Options.PlayerName = "";
+
+				SavedOptions.Load();
+
+				Assert.False(Options.SevenNil);
+				Assert.Equal("Alice", Options.PlayerName);
 			}
 		}
 

@@ -275,6 +275,7 @@ namespace Sweep
             rk.SetValue("partiteVinte", encrypt(gamesWon.ToString(CultureInfo.InvariantCulture)));
             // Boolean.ToString writes "True" or "False", which Boolean.Parse in Load accepts.
             rk.SetValue("ultimaPresa", encrypt(viewLastTakenCards.ToString()));
+            rk.Close();
         }
 
         /// <summary>
@@ -308,9 +309,8 @@ namespace Sweep
                 {
                     if ((rk.GetValue("cappotto") != null))
                     {
-                        // A decrypt failure other than the listed types, such as
-                        // CryptographicException, is not caught in this block and escapes the
-                        // thread.
+                        // A value that decrypts to nothing readable, or fails the padding check,
+                        // falls back to false like the other failures caught below.
                         sevenNil = Boolean.Parse(decrypt(rk.GetValue("cappotto").ToString()));
                     }
                     else
@@ -349,6 +349,11 @@ namespace Sweep
                     Console.WriteLine(ex.Message);
                 }
                 catch (UnauthorizedAccessException ex)
+                {
+                    sevenNil = false;
+                    Console.WriteLine(ex.Message);
+                }
+                catch (CryptographicException ex)
                 {
                     sevenNil = false;
                     Console.WriteLine(ex.Message);
@@ -528,6 +533,7 @@ namespace Sweep
                     viewLastTakenCards = false;
                     Console.WriteLine(ex.Message);
                 }
+                rk.Close();
             }
         }
 
