@@ -62,14 +62,17 @@ namespace Sweep {
     /// UI thread. The start event fires before playback and the end event after it.
     /// </summary>
     private void playAudio() {
+      // The name is taken and cleared before playing, so a second call that sets its own name
+      // while this sound plays is not cleared by it; a repeat PlayAudioAsync() without a name
+      // plays nothing.
+      string fileName=audioFile;
+			audioFile="";
       if (startPlayAudio!=null) {
         startPlayAudio(this,new EventArgs());
       }
-			if (audioFile.Length!=0) {
-        UnsafeNativeMethods.PlaySound(System.Windows.Forms.Application.StartupPath+"\\sounds\\"+audioFile,0,0);
+			if (fileName.Length!=0) {
+        UnsafeNativeMethods.PlaySound(System.Windows.Forms.Application.StartupPath+"\\sounds\\"+fileName,IntPtr.Zero,UnsafeNativeMethods.SND_FILENAME);
       }
-			// Cleared after every play, so a repeat PlayAudioAsync() without a name plays nothing.
-			audioFile="";
       if (endPlayAudio!=null) {
         endPlayAudio(this,new EventArgs());
       }

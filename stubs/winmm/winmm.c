@@ -5,7 +5,7 @@
 #include <stdlib.h>
 #include <string.h>
 
-short PlaySound(const char *fileName, short module, short flags)
+int PlaySound(const char *fileName, void *module, unsigned int flags)
 {
     char *path = strdup(fileName);
     char *c;
