@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -61,6 +64,25 @@ namespace Sweep.Tests
 			Assert.Equal(9, Human.Deck.NumberOfCardsInDeck);
 			Assert.Equal(0, game.TheTable.NumberOfCardsOnTable);
 			Assert.False(game.GameIsFinished);
+		}
+
+		[Fact]
+		public void TheScoreboardDrawsTheCoinsOfAPlayerWithNoOtherCardsBelowTheScore()
+		{
+			Take(Human, "D2", "D3");
+			using (FormScores scores = new FormScores())
+			{
+				scores.Player1 = Computer;
+				scores.Player2 = Human;
+				scores.Show();
+				Bitmap board = new Bitmap(scores.ClientSize.Width, scores.ClientSize.Height);
+
+				typeof(FormScores).GetMethod("FormScores_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(scores, new object[] { scores, new PaintEventArgs(Graphics.FromImage(board), scores.ClientRectangle) });
+
+				// The human's thumbnails start at x 379, below the score row that ends at y 65.
+				Assert.Equal(0, board.GetPixel(381, 45).A);
+				Assert.Equal(((Bitmap)Play.Card("D2").CardImage).GetPixel(2, 2), board.GetPixel(381, 65 + 28 + 15 + 2));
+			}
 		}
 
 		[Fact]

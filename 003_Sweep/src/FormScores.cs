@@ -304,8 +304,9 @@ namespace Sweep
 					ncarteprese++;
 				}
 			}
-			// The next group starts below the last row just drawn, plus heightgap.
-			startY = currentY + SharedResources.ThumbSize.Height + heightgap;
+			// The next group starts below the last row just drawn, plus heightgap; an empty group
+			// leaves currentY at 0 and takes one row below its own start.
+			startY = Math.Max(startY, currentY) + SharedResources.ThumbSize.Height + heightgap;
 			currentX = 0;
 			currentY = 0;
 			ncarteprese = 0;
@@ -321,7 +322,7 @@ namespace Sweep
 				}
 			}
 			// Coin cards are drawn as a group of their own, below the other taken cards.
-			startY = currentY + SharedResources.ThumbSize.Height + heightgap;
+			startY = Math.Max(startY, currentY) + SharedResources.ThumbSize.Height + heightgap;
 			ncarteprese = 0;
 			currentX = 0;
 			currentY = 0;
@@ -336,7 +337,7 @@ namespace Sweep
 					ncarteprese++;
 				}
 			}
-			startY = currentY + SharedResources.ThumbSize.Height + heightgap;
+			startY = Math.Max(startY, currentY) + SharedResources.ThumbSize.Height + heightgap;
 			ncarteprese = 0;
 			currentX = 0;
 			currentY = 0;
