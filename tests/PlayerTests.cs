@@ -49,16 +49,26 @@ namespace Sweep.Tests
 		}
 
 		[Fact]
-		public void ACardThatTakesNothingIsLaidOnTheTable()
+		public void ACardThatTakesNothingIsLaidOnTheTableAndLeavesNothingSelected()
 		{
 			Play.Lay(Table, "S4");
 			Human.TakeCard(Play.Card("B9"));
+			int turns = 0;
+			Human.FinishedTurn += delegate { turns++; };
 
 			Human.SelectCard(1);
 			Human.PlayCard(Table, 3, 30);
 
 			Assert.Equal(2, Table.NumberOfCardsOnTable);
 			Assert.Equal(0, Human.NumberOfCardsInHand);
+
+			// A double-click on the emptied slot, with the laid card clicked on the table.
+			Human.SelectCard(1);
+			Table.SelectCard(2);
+			Human.PlayCard(Table, 3, 30);
+
+			Assert.Equal(1, turns);
+			Assert.Equal(0, Human.TakenCards.NumberOfCardsInDeck);
 		}
 
 		[Fact]

@@ -566,12 +566,12 @@ namespace Sweep
 
                     if (table.SelectedValue == this.selectedCarta.CardValue)
                     {
-                        // Modificato 18/06/2008
-                        this.lastTakenCards.Clear();
                         // Modificato 27/06/2007
                         // Modificato 28/06/2008
                         if (combinations == 1 && table.NumberOfCardSelected() == 1 || combinations > 1)
                         {
+                            // Modificato 18/06/2008
+                            this.lastTakenCards.Clear();
                             // Chiusura 28/06/2008
                             short counter = 0;
                             // Chiusura 28/06/2008
@@ -660,6 +660,7 @@ namespace Sweep
                                 // Chiusura 28/06/2008
                                 table.TakeCard((Card)this.cardInHand[this.selectedIndex - 1]);
                                 this.rimuoviCartaDalleMani((short)(this.selectedIndex - 1));
+                                this.selectedCarta = null;
                                 // Modificato 16/06/2008
                                 takeCard = true;
                                 // Chiusura 16/06/2008
