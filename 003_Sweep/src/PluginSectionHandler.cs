@@ -23,8 +23,8 @@ namespace Sweep{
 				IPlugin pInterface;
 				// iterates trough the collection of nodes which wrap plugin information
 				foreach (XmlNode node in section.ChildNodes) {
-					// Comments and whitespace nodes inside the section are skipped.
-					if (node.NodeType!=XmlNodeType.Element) {
+					// Comments and whitespace nodes inside the section, and entries with no type, are skipped.
+					if (node.NodeType!=XmlNodeType.Element||node.Attributes["type"]==null) {
 						continue;
 					}
 					// A failing entry is logged and skipped, and the remaining plugins still load.
@@ -55,6 +55,14 @@ namespace Sweep{
 					// an exception is caught when an application domain does not find a type
 					catch (TypeLoadException tle) {
 						Console.WriteLine("exception:"+tle.Message);
+					}
+					// an exception is caught if the type is not a plugin
+					catch (InvalidCastException ice) {
+						Console.WriteLine("exception:"+ice.Message);
+					}
+					// an exception is caught if the type is abstract or has no public parameterless constructor
+					catch (MemberAccessException mae) {
+						Console.WriteLine("exception:"+mae.Message);
 					}
 				}
 			}
