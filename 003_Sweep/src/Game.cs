@@ -20,6 +20,10 @@ namespace Sweep
 		private Table theTable;
 		private FormScores pannelloPunti;
 		private bool gameIsFinished;
+		/// <summary>
+		/// One generator for every deal: generators made in the same clock tick repeat each other.
+		/// </summary>
+		private static Random casualita = new Random();
 		#endregion
 
 		#region Events 
@@ -465,7 +469,6 @@ namespace Sweep
 			short i, indexOfCards = 4, randomPosition;
 			// Each index is drawn from the cards still in the deck, which shrinks after every
 			// removal, so it stays in range.
-			System.Random casualita = new Random((int)DateTime.Now.Ticks);
 			for (i = 0; i < indexOfCards; i++)
 			{
 				randomPosition = (short)casualita.Next(0, dealer.Deck.NumberOfCardsInDeck);
@@ -492,8 +495,6 @@ namespace Sweep
 				}
 			}
 			short indexOfCards = 3;
-			// A new generator is seeded from the clock on every call.
-			Random casualita = new Random((int)DateTime.Now.Ticks);
 			short j, rndPos;
 			for (j = 0; j < indexOfCards; j++)
 			{
