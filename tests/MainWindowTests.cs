@@ -50,18 +50,22 @@ namespace Sweep.Tests
 		}
 
 		[Fact]
-		public void AfterTheHumansMoveTheComputerTurnsItsCardAndPlaysIt()
+		public void AfterTheHumansMoveTheComputerTurnsItsCardAndPlaysItOnTheWindowsThread()
 		{
 			Game game = Play.StartGame(Play.MainWindow());
 			game.DaiCarte();
+			Thread computerMoves = null;
+			game.Player1.FinishedTurn += delegate { computerMoves = Thread.CurrentThread; };
 
 			Play.Move(game, game.Player2, game.Player1);
 			for (int i = 0; i < 200 && game.Player1.NumberOfCardsInHand == 3; i++)
 			{
+				Application.DoEvents();
 				Thread.Sleep(50);
 			}
 
 			Assert.Equal(2, game.Player1.NumberOfCardsInHand);
+			Assert.Same(Thread.CurrentThread, computerMoves);
 		}
 
 		[Fact]

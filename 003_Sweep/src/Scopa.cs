@@ -244,6 +244,9 @@ namespace Sweep
 				Iltavolo.Dispose();
 			if(Lapartita!=null)
 				Lapartita.Dispose();
+			// The computer thread would otherwise wake after the window is gone and invoke on it.
+			if(computerThinkingThread!=null)
+				computerThinkingThread.Abort();
 
 			if( disposing )
 			{
@@ -277,8 +280,6 @@ namespace Sweep
 			{
 				e.Cancel=true;
 			}
-			else
-				this.Dispose();
 		}
 		
 		private void Form1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -314,9 +315,10 @@ namespace Sweep
 		}
 
 		/// <summary>
-		/// Only the computer's Player1 raises this event (it is subscribed in InitGame). The short
-		/// Join on the computer thread is a pause so each turned card is seen and heard in turn.
-		/// Without a computer thread nothing happens.
+		/// Only the computer's Player1 raises this event (it is subscribed in InitGame), on the
+		/// window's thread while the computer thread waits for its choice. The short Join on the
+		/// computer thread is a pause, and Update paints at once, so each turned card is seen and
+		/// heard in turn. Without a computer thread nothing happens.
 		/// </summary>
 		private void player_CardHasBeenTurned(object sender, CardEventArgs e)
 		{
@@ -337,6 +339,7 @@ namespace Sweep
 					Lapartita.TheTable.SelectCard(e.CardId);
 				}
 				this.Invalidate();
+				this.Update();
 			}
 		}
 
@@ -784,7 +787,9 @@ namespace Sweep
 		/// Runs on the worker thread created by computerThink. The computer plays only when it is
 		/// its turn: as non-dealer it holds more cards than the player, or as dealer both hands are
 		/// equal and not empty. The Join calls on its own thread act as timed pauses, about 2.4 s
-		/// before choosing and 1 s after, so the choice is visible before the card is played.
+		/// before choosing and 1 s after, so the choice is visible before the card is played. The
+		/// choice and the play themselves run on the window's thread, which paints and handles the
+		/// mouse, so the game is never changed from two threads at once.
 		/// </summary>
 		private void computerTiraCarta()
 		{
@@ -800,11 +805,11 @@ namespace Sweep
 				Lapartita.Player2.NumberOfCardsInHand&&
 				Lapartita.Player1.NumberOfCardsInHand!=0))
 			{
-				Lapartita.Player1.FindBestCard(Lapartita.TheTable);
+				this.Invoke(new MethodInvoker(delegate { Lapartita.Player1.FindBestCard(Lapartita.TheTable); }));
 				this.Invalidate();
 				if (computerThinkingThread!=null)
 					computerThinkingThread.Join(1000);
-				Lapartita.Player1.PlayCard(Lapartita.TheTable,Lapartita.Player2.NumberOfCardsInHand,Lapartita.Dealer.Deck.NumberOfCardsInDeck);
+				this.Invoke(new MethodInvoker(delegate { Lapartita.Player1.PlayCard(Lapartita.TheTable,Lapartita.Player2.NumberOfCardsInHand,Lapartita.Dealer.Deck.NumberOfCardsInDeck); }));
 			}
 			this.Invalidate();
 			Console.WriteLine("Computer Fine tira carta");
