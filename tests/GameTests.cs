@@ -111,7 +111,7 @@ namespace Sweep.Tests
 				Assert.True(game.GameIsFinished);
 				Assert.Equal(played + 1, Options.GamesPlayed);
 				Assert.Equal(won + 1, Options.GamesWon);
-				Assert.NotNull(Registry.CurrentUser.OpenSubKey("TorvoVex\\Scopa").GetValue("partiteVinte"));
+				Assert.NotNull(Registry.CurrentUser.OpenSubKey(SavedOptions.KeyPath).GetValue("partiteVinte"));
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace Sweep.Tests
 				Options.SevenNil = true;
 				Options.PlayerName = "Alice";
 				Options.Save();
-				using (RegistryKey key = Registry.CurrentUser.CreateSubKey("TorvoVex\\Scopa"))
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SavedOptions.KeyPath))
 				{
 					key.SetValue("cappotto", Convert.ToBase64String(new byte[16]));
 				}

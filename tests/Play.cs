@@ -148,7 +148,7 @@ namespace Sweep.Tests
 	/// </summary>
 	internal sealed class SavedOptions : IDisposable
 	{
-		private const string KeyPath = "TorvoVex\\Scopa";
+		internal const string KeyPath = "TorvoVex\\Scopa";
 		private readonly Dictionary<string, object> saved = new Dictionary<string, object>();
 		private readonly string playerName = Options.PlayerName;
 		private readonly bool sevenNil = Options.SevenNil;
