@@ -267,7 +267,7 @@ namespace Sweep
 		{
             LoadPlugins();
 			mixingCardSound=new Sound();
-			mixingCardSound.EndplayAudio+=new EventHandler(mixingCardSound_EndPlayAudio);
+			mixingCardSound.EndPlayAudio+=new EventHandler(mixingCardSound_EndPlayAudio);
             // esegui la prima scelta dai plug-ins
             ExecutePlugin(DecksMenu.MenuItems[0].Text);
 		}

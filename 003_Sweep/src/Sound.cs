@@ -28,7 +28,7 @@ namespace Sweep {
         startPlayAudio-=value;
       }
     }
-    internal event EventHandler EndplayAudio {
+    internal event EventHandler EndPlayAudio {
       [MethodImpl(MethodImplOptions.Synchronized)]
 			add {
         endPlayAudio+=value;
@@ -43,7 +43,7 @@ namespace Sweep {
     protected virtual void OnStartPlayAudio(EventArgs e){
       startPlayAudio(this,e);
     }
-    protected virtual void OnEndplayAudio(EventArgs e){
+    protected virtual void OnEndPlayAudio(EventArgs e){
       endPlayAudio(this,e);
     }
     internal Sound() {
