@@ -109,7 +109,7 @@ namespace Sweep.Tests
 		{
 			CardEventHandler select = delegate(object sender, CardEventArgs e)
 			{
-				if (e.FromTable == FromWhere.Hand)
+				if (e.FromWhere == FromWhere.Hand)
 				{
 					player.SelectCard(e.CardId);
 				}

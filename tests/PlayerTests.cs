@@ -116,7 +116,7 @@ namespace Sweep.Tests
 			computer.TakeCard(Play.Card("C7"));
 			computer.TakeCard(Play.Card("B9"));
 			string turned = "";
-			computer.CardHasBeenTurned += delegate(object sender, CardEventArgs e) { turned += e.FromTable + " " + e.CardId + "; "; };
+			computer.CardHasBeenTurned += delegate(object sender, CardEventArgs e) { turned += e.FromWhere + " " + e.CardId + "; "; };
 
 			Play.Move(game, computer, Human);
 

@@ -38,23 +38,23 @@ namespace Sweep
 	internal class CardEventArgs : System.EventArgs
 	{
 		private short cardId;
-		private FromWhere fromTable;
+		private FromWhere fromWhere;
 		internal short CardId
 		{
 			get { return cardId; }
 			set { cardId = value; }
 		}
 
-		internal FromWhere FromTable
+		internal FromWhere FromWhere
 		{
-			get { return fromTable; }
-			set { fromTable = value; }
+			get { return fromWhere; }
+			set { fromWhere = value; }
 		}
 
-		internal CardEventArgs(short cardId, FromWhere fromTheTable)
+		internal CardEventArgs(short cardId, FromWhere fromWhere)
 		{
 			this.CardId = cardId;
-			this.FromTable = fromTheTable;
+			this.FromWhere = fromWhere;
 		}
 	}
     
@@ -324,7 +324,7 @@ namespace Sweep
 		{
 			if(computerThinkingThread!=null)
 			{
-				if(e.FromTable==FromWhere.Hand)
+				if(e.FromWhere==FromWhere.Hand)
 				{
 					computerThinkingThread.Join(100);
 					Sound turnCardSound=new Sound(SharedResources.CardTurningSound);
