@@ -62,9 +62,9 @@ namespace Sweep
             }
             // Chiusura 10/07/2008
 
-            // Creo la CardDeck per le carte prese dal giocatore...
+            // Creo la CardDeck per il mazzo...
             this.deck = new CardDeck(deckLocation, true);
-            // ... e quella per la deck
+            // ... e quella per le carte prese dal giocatore
             this.takenCards = new CardDeck(takenCardLocation, false);
         }
 
@@ -440,16 +440,16 @@ namespace Sweep
         }
 
         // Modificato 10/07/2008
-        private static short CalculatePointsInPrime(ArrayList objArray)
+        private static short CalculatePointsInPrime(ArrayList cards)
         {
             short counter = 0;
-            if (objArray != null)
+            if (cards != null)
             {
                 for (short i = 0; i < 4; i++)
                 {
-                    if (objArray[i] != null)
+                    if (cards[i] != null)
                     {
-                        counter = (short)(counter + ((Card)objArray[i]).ValueInPrime());
+                        counter = (short)(counter + ((Card)cards[i]).ValueInPrime());
                     }
                 }
             }
@@ -536,19 +536,19 @@ namespace Sweep
                 if (this.selectedCarta != null)
                 {
                     // Modificato 16/06/2008
-                    bool scopa = false;
-                    bool takeCard = false;
+                    bool tookCards = false;
+                    bool cardPlayed = false;
                     // Chiusura 16/06/2008
                     // Modificato 27/06/2008
                     short combinations = 0;
                     // Chiusura 27/06/2008
-                    System.Collections.ArrayList possibleCard = table.GetAllCombinations(selectedCarta);
+                    System.Collections.ArrayList possibleCombinations = table.GetAllCombinations(selectedCarta);
 
                     // Modificato 20/06/2008
-                    System.Console.WriteLine("NumeroCombinazioni :" + possibleCard.Count);
-                    // This null check runs after possibleCard.Count has already been read in the
-                    // line above, so a null result would throw there first.
-                    if (possibleCard == null || possibleCard.Count == 0)
+                    System.Console.WriteLine("NumeroCombinazioni :" + possibleCombinations.Count);
+                    // This null check runs after possibleCombinations.Count has already been read in
+                    // the line above, so a null result would throw there first.
+                    if (possibleCombinations == null || possibleCombinations.Count == 0)
                     {
                         combinations = 0;
                     }
@@ -558,7 +558,7 @@ namespace Sweep
                         // the count minus one is the number of table cards it would capture. For
                         // example, playing a 7 against a 3 and a 4 gives a list of three cards and
                         // a value of 2.
-                        combinations = (short)(((ArrayList)possibleCard[0]).Count - 1);
+                        combinations = (short)(((ArrayList)possibleCombinations[0]).Count - 1);
                     }
                     // Chiusura 28/06/2008
                     // Chiusura 20/06/2008
@@ -622,8 +622,8 @@ namespace Sweep
 
                             // Modificato 16/06/2008
                             this.selectedCarta = null;
-                            takeCard = true;
-                            scopa = true;
+                            cardPlayed = true;
+                            tookCards = true;
                             // Chiusura 16/06/2008
                         }
                         else
@@ -662,7 +662,7 @@ namespace Sweep
                                 this.rimuoviCartaDalleMani((short)(this.selectedIndex - 1));
                                 this.selectedCarta = null;
                                 // Modificato 16/06/2008
-                                takeCard = true;
+                                cardPlayed = true;
                                 // Chiusura 16/06/2008
                                 // Modificato 28/06/2008
                             }
@@ -690,11 +690,9 @@ namespace Sweep
                     // Modificato 16/06/2008
                     if (FinishedTurn != null)
                     {
-                        // FinishedTurn is raised only when a card has actually left the hand. The
-                        // scopa flag is true for any capture, not only for one that clears the
-                        // table.
-                        if (takeCard)
-                            FinishedTurn(this, new PlayerEventArgs(scopa));
+                        // FinishedTurn is raised only when a card has actually left the hand.
+                        if (cardPlayed)
+                            FinishedTurn(this, new PlayerEventArgs(tookCards));
                     }
                     // Chiusura 16/06/2008
 
