@@ -466,10 +466,10 @@ namespace Sweep
 		/// <param name="tl">Il tavolo da gioco.</param>
 		private void daiCarteAlTavolo(Table tl)
 		{
-			short i, indexOfCards = 4, randomPosition;
+			short i, cardsToDeal = 4, randomPosition;
 			// Each index is drawn from the cards still in the deck, which shrinks after every
 			// removal, so it stays in range.
-			for (i = 0; i < indexOfCards; i++)
+			for (i = 0; i < cardsToDeal; i++)
 			{
 				randomPosition = (short)casualita.Next(0, dealer.Deck.NumberOfCardsInDeck);
 				tl.TakeCard((Card)dealer.Deck.Deck[randomPosition]);
@@ -494,9 +494,9 @@ namespace Sweep
 					pl.CardInHand[i] = null;
 				}
 			}
-			short indexOfCards = 3;
+			short cardsToDeal = 3;
 			short j, rndPos;
-			for (j = 0; j < indexOfCards; j++)
+			for (j = 0; j < cardsToDeal; j++)
 			{
 				rndPos = (short)casualita.Next(dealer.Deck.NumberOfCardsInDeck);
 				pl.TakeCard((Card)dealer.Deck.Deck[rndPos]);

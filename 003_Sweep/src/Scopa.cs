@@ -22,9 +22,9 @@ namespace Sweep
 			get { return tookCards; }
 			set { tookCards = value; }
 		}
-		internal PlayerEventArgs(bool pr)
+		internal PlayerEventArgs(bool tookCards)
 		{
-			this.TookCards = pr;
+			this.TookCards = tookCards;
 		}
 	}
 

@@ -104,16 +104,16 @@ namespace Sweep{
 		/// Needs at least nine points, one per slot. SharedResources.BackImage must already be
 		/// loaded because it sets the slot size.
 		/// </summary>
-		internal Table(params Point[] arguments) {
-			card1=new CardContainer(arguments[0],SharedResources.BackImage.Size);
-			card2=new CardContainer(arguments[1],SharedResources.BackImage.Size);
-			card3=new CardContainer(arguments[2],SharedResources.BackImage.Size);
-			card4=new CardContainer(arguments[3],SharedResources.BackImage.Size);
-			card5=new CardContainer(arguments[4],SharedResources.BackImage.Size);
-			card6=new CardContainer(arguments[5],SharedResources.BackImage.Size);
-			card7=new CardContainer(arguments[6],SharedResources.BackImage.Size);
-			card8=new CardContainer(arguments[7],SharedResources.BackImage.Size);
-			card9=new CardContainer(arguments[8],SharedResources.BackImage.Size);
+		internal Table(params Point[] locations) {
+			card1=new CardContainer(locations[0],SharedResources.BackImage.Size);
+			card2=new CardContainer(locations[1],SharedResources.BackImage.Size);
+			card3=new CardContainer(locations[2],SharedResources.BackImage.Size);
+			card4=new CardContainer(locations[3],SharedResources.BackImage.Size);
+			card5=new CardContainer(locations[4],SharedResources.BackImage.Size);
+			card6=new CardContainer(locations[5],SharedResources.BackImage.Size);
+			card7=new CardContainer(locations[6],SharedResources.BackImage.Size);
+			card8=new CardContainer(locations[7],SharedResources.BackImage.Size);
+			card9=new CardContainer(locations[8],SharedResources.BackImage.Size);
 			cardsOnTable=new ArrayList();
 			// Pre-filled with nulls so slots are assigned by index and Count stays 9. Counting
 			// cards has to skip the nulls.
