@@ -16,7 +16,7 @@ namespace Sweep.PokerCards
     public class CardDeck : IPlugin, IDisposable
     {
         #region IPlugin members
-        private Assembly thisExe;
+        private Assembly thisAssembly;
         private ResourceManager resources;
         private string name;
         private string version;
@@ -31,11 +31,11 @@ namespace Sweep.PokerCards
             // Looks up resources named after this type's full name.
             resources = new ResourceManager(typeof(CardDeck));
             
-            thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+            thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
             // Get the name from the plugin's own resources
             this.name = this.resources.GetString("menuItem.Text");
-            AssemblyName an=thisExe.GetName();
+            AssemblyName an=thisAssembly.GetName();
             this.version = an.Version.ToString();
         }
 
@@ -44,7 +44,7 @@ namespace Sweep.PokerCards
             // Each call builds a new manager over the deck's card images and texts, which are
             // distinct from the plugin's own strings. The caller owns it, since Dispose does not
             // release it.
-            ResourceManager rm = new ResourceManager("Sweep.PokerCards.MazzoRamino", thisExe);
+            ResourceManager rm = new ResourceManager("Sweep.PokerCards.MazzoRamino", thisAssembly);
             
             return rm;
         }

@@ -10,7 +10,7 @@ namespace Sweep.NeapolitanCards
 {
 	public class CardDeck: IPlugin, IDisposable
 	{
-		private Assembly thisExe;
+		private Assembly thisAssembly;
 		private ResourceManager resources;
 		private string name;
 		private string version;
@@ -23,18 +23,18 @@ namespace Sweep.NeapolitanCards
 			Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture;
 
 			resources = new ResourceManager(typeof(CardDeck));
-			thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+			thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
 			name = resources.GetString("menuItem.Text");
 
-			AssemblyName assemblyName = thisExe.GetName();
+			AssemblyName assemblyName = thisAssembly.GetName();
 			version = assemblyName.Version.ToString();
 		}
 
 		public ResourceManager PerformAction()
 		{
 			// Each call builds a new manager that the caller owns; Dispose does not release it.
-			ResourceManager manager = new ResourceManager("Sweep.NeapolitanCards.MazzoNapoli", thisExe);
+			ResourceManager manager = new ResourceManager("Sweep.NeapolitanCards.MazzoNapoli", thisAssembly);
 			return manager;
 		}
 		
