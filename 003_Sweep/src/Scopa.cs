@@ -392,8 +392,7 @@ namespace Sweep
 
 				if(Lapartita.Player1.TakenCards.NumberOfCardsInDeck>0)
 				{
-					Rectangle r1=Lapartita.Player1.TakenCards.Container;
-					if(r1.Contains(p))
+					if(Lapartita.Player1.TakenCards.Container.Contains(p))
 					{
 						Lapartita.Player1.ShowLastTakenCards=true;
 						this.Invalidate();
@@ -430,8 +429,7 @@ namespace Sweep
 				// one ends.
 				if(!Lapartita.Dealer.Deck.IsDisabled && Lapartita.Dealer.Deck.Visible)
 				{
-					Rectangle r=Lapartita.Dealer.Deck.Container;
-					if(r.Contains(p))
+					if(Lapartita.Dealer.Deck.Container.Contains(p))
 					{
 						Console.WriteLine("inizio dai carte");
 						Lapartita.Dealer.Deck.IsDisabled=true;
@@ -445,20 +443,17 @@ namespace Sweep
 				if (computerThinkingThread==null
 					|| !computerThinkingThread.IsAlive)
 				{
-					Rectangle r1=Lapartita.Player2.Card1.Container;
-					if(r1.Contains(p))
+					if(Lapartita.Player2.Card1.Container.Contains(p))
 					{
 						Lapartita.Player2.SelectCard(1);
 						this.Invalidate();
 					}
-					Rectangle r11=Lapartita.Player2.Card2.Container;
-					if(r11.Contains(p))
+					if(Lapartita.Player2.Card2.Container.Contains(p))
 					{
 						Lapartita.Player2.SelectCard(2);
 						this.Invalidate();
 					}
-					Rectangle r12=Lapartita.Player2.Card3.Container;
-					if(r12.Contains(p))
+					if(Lapartita.Player2.Card3.Container.Contains(p))
 					{
 						Lapartita.Player2.SelectCard(3);
 						this.Invalidate();
@@ -467,58 +462,49 @@ namespace Sweep
 				if (computerThinkingThread==null
 					|| !computerThinkingThread.IsAlive)
 				{
-					Rectangle r2=Lapartita.TheTable.Card1.Container;
 					// Empty table slots still have rectangles, so the ContainedCard check keeps
 					// clicks on a free slot from selecting nothing.
-					if(r2.Contains(p)&&Lapartita.TheTable.Card1.ContainedCard!=null)
+					if(Lapartita.TheTable.Card1.Container.Contains(p)&&Lapartita.TheTable.Card1.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(1);
 						this.Invalidate();
 					}
-					Rectangle r3=Lapartita.TheTable.Card2.Container;
-					if(r3.Contains(p)&&Lapartita.TheTable.Card2.ContainedCard!=null)
+					if(Lapartita.TheTable.Card2.Container.Contains(p)&&Lapartita.TheTable.Card2.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(2);
 						this.Invalidate();
 					}
-					Rectangle r4=Lapartita.TheTable.Card3.Container;
-					if(r4.Contains(p)&&Lapartita.TheTable.Card3.ContainedCard!=null)
+					if(Lapartita.TheTable.Card3.Container.Contains(p)&&Lapartita.TheTable.Card3.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(3);
 						this.Invalidate();
 					}
-					Rectangle r5=Lapartita.TheTable.Card4.Container;
-					if(r5.Contains(p)&&Lapartita.TheTable.Card4.ContainedCard!=null)
+					if(Lapartita.TheTable.Card4.Container.Contains(p)&&Lapartita.TheTable.Card4.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(4);
 						this.Invalidate();
 					}
-					Rectangle r6=Lapartita.TheTable.Card5.Container;
-					if(r6.Contains(p)&&Lapartita.TheTable.Card5.ContainedCard!=null)
+					if(Lapartita.TheTable.Card5.Container.Contains(p)&&Lapartita.TheTable.Card5.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(5);
 						this.Invalidate();
 					}
-					Rectangle r7=Lapartita.TheTable.Card6.Container;
-					if(r7.Contains(p)&&Lapartita.TheTable.Card6.ContainedCard!=null)
+					if(Lapartita.TheTable.Card6.Container.Contains(p)&&Lapartita.TheTable.Card6.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(6);
 						this.Invalidate();
 					}
-					Rectangle r8=Lapartita.TheTable.Card7.Container;
-					if(r8.Contains(p)&&Lapartita.TheTable.Card7.ContainedCard!=null)
+					if(Lapartita.TheTable.Card7.Container.Contains(p)&&Lapartita.TheTable.Card7.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(7);
 						this.Invalidate();
 					}
-					Rectangle r9=Lapartita.TheTable.Card8.Container;
-					if(r9.Contains(p)&&Lapartita.TheTable.Card8.ContainedCard!=null)
+					if(Lapartita.TheTable.Card8.Container.Contains(p)&&Lapartita.TheTable.Card8.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(8);
 						this.Invalidate();
 					}
-					Rectangle r10=Lapartita.TheTable.Card9.Container;
-					if(r10.Contains(p)&&Lapartita.TheTable.Card9.ContainedCard!=null)
+					if(Lapartita.TheTable.Card9.Container.Contains(p)&&Lapartita.TheTable.Card9.ContainedCard!=null)
 					{
 						Lapartita.TheTable.SelectCard(9);
 						this.Invalidate();
@@ -638,7 +624,7 @@ namespace Sweep
             }
             else
             {
-                SharedResources.CurrentVersion = Application.ProductVersion.ToString();
+                SharedResources.CurrentVersion = Application.ProductVersion;
             }
         }
 
