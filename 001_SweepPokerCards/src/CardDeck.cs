@@ -35,8 +35,7 @@ namespace Sweep.PokerCards
 
             // Get the name from the plugin's own resources
             this.name = this.resources.GetString("menuItem.Text");
-            AssemblyName an=thisAssembly.GetName();
-            this.version = an.Version.ToString();
+            this.version = thisAssembly.GetName().Version.ToString();
         }
 
         public System.Resources.ResourceManager PerformAction()
@@ -44,9 +43,7 @@ namespace Sweep.PokerCards
             // Each call builds a new manager over the deck's card images and texts, which are
             // distinct from the plugin's own strings. The caller owns it, since Dispose does not
             // release it.
-            ResourceManager rm = new ResourceManager("Sweep.PokerCards.MazzoRamino", thisAssembly);
-            
-            return rm;
+            return new ResourceManager("Sweep.PokerCards.MazzoRamino", thisAssembly);
         }
 
         public void Dispose()

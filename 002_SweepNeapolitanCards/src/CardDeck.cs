@@ -27,15 +27,13 @@ namespace Sweep.NeapolitanCards
 
 			name = resources.GetString("menuItem.Text");
 
-			AssemblyName assemblyName = thisAssembly.GetName();
-			version = assemblyName.Version.ToString();
+			version = thisAssembly.GetName().Version.ToString();
 		}
 
 		public ResourceManager PerformAction()
 		{
 			// Each call builds a new manager that the caller owns; Dispose does not release it.
-			ResourceManager manager = new ResourceManager("Sweep.NeapolitanCards.MazzoNapoli", thisAssembly);
-			return manager;
+			return new ResourceManager("Sweep.NeapolitanCards.MazzoNapoli", thisAssembly);
 		}
 		
 		public void Dispose()

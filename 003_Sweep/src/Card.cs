@@ -69,9 +69,6 @@ namespace Sweep
             // One faded-draw attribute is built per card and released in Dispose.
             selectedCardImageAttributes = new ImageAttributes();
             selectedCardImageAttributes.SetColorMatrix(selectionCardColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Default);
-            // SetColorMatrix takes the values it needs, so the local matrix is no longer needed
-            // once set.
-            selectionCardColorMatrix = null;
         }
 
         #endregion
@@ -209,7 +206,7 @@ namespace Sweep
             // be painted again.
             if (selectedCardImageAttributes != null)
             {
-                (selectedCardImageAttributes as IDisposable).Dispose();
+                selectedCardImageAttributes.Dispose();
             }
 
             if (cardImage != null)

@@ -299,7 +299,7 @@ namespace Sweep
 					// Ten thumbnails to a row. Index 13 goes to column 3 of row 1, so x is startX
 					// + 69 and y is startY + 40 with the gaps passed in.
 					currentX = startX + ((ncarteprese % 10) * xgap);
-					currentY = startY + ((int)Math.Floor((double)(ncarteprese / 10)) * ygap);
+					currentY = startY + ((ncarteprese / 10) * ygap);
 					graphic.DrawImage(currentCard.CardImage, currentX, currentY, SharedResources.ThumbSize.Width, SharedResources.ThumbSize.Height);
 					ncarteprese++;
 				}
@@ -316,7 +316,7 @@ namespace Sweep
 				if (currentCard.CardSuit == Suit.Coins)
 				{
 					currentX = startX + ((ncarteprese % 10) * xgap);
-					currentY = startY + ((int)Math.Floor((double)(ncarteprese / 10)) * ygap);
+					currentY = startY + ((ncarteprese / 10) * ygap);
 					graphic.DrawImage(currentCard.CardImage, currentX, currentY, SharedResources.ThumbSize.Width, SharedResources.ThumbSize.Height);
 					ncarteprese++;
 				}
@@ -329,10 +329,10 @@ namespace Sweep
 			// Empty slots in the prime list are skipped, so the drawn thumbnails have no holes.
 			for (short i = 0; i < player.CardsInPrime.Count; i++)
 			{
-				if ((Card)player.CardsInPrime[i] != null)
+				if (player.CardsInPrime[i] != null)
 				{
 					currentX = startX + ((ncarteprese % 10) * xgap);
-					currentY = startY + ((int)Math.Floor((double)(ncarteprese / 10)) * ygap);
+					currentY = startY + ((ncarteprese / 10) * ygap);
 					graphic.DrawImage(((Card)player.CardsInPrime[i]).CardImage, currentX, currentY, SharedResources.ThumbSize.Width, SharedResources.ThumbSize.Height);
 					ncarteprese++;
 				}
@@ -344,7 +344,7 @@ namespace Sweep
 			for (short i = 0; i < player.TakenCards.Sweeps.Count; i++)
 			{
 				currentX = startX + ((ncarteprese % 10) * xgap);
-				currentY = startY + ((int)Math.Floor((double)(ncarteprese / 10)) * ygap);
+				currentY = startY + ((ncarteprese / 10) * ygap);
 				graphic.DrawImage(((Card)player.TakenCards.Sweeps[i]).CardImage, currentX, currentY, SharedResources.ThumbSize.Width, SharedResources.ThumbSize.Height);
 				ncarteprese++;
 			}

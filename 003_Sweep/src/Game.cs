@@ -201,7 +201,6 @@ namespace Sweep
 					// "C7" or "S10".
 					Image img = (Image)SharedResources.Resource.GetObject(sb.ToString());
 					dealer.Deck.AddCard(new Card(cardValue, (Suit)i, img));
-					sb = null;
 				}
 			}
 			showActors();

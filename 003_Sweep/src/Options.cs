@@ -266,9 +266,9 @@ namespace Sweep
             // Each value is turned into text and encrypted, so Load must parse it back with the
             // same format.
             rk.SetValue("cappotto", encrypt(sevenNil.ToString()));
-            // playerName must not be null here, because ToString on null throws before anything is
+            // playerName must not be null here, because encrypt throws on null before the name is
             // written.
-            rk.SetValue("playerName", encrypt(playerName.ToString()));
+            rk.SetValue("playerName", encrypt(playerName));
             // Counters are written with the invariant culture so that Int32.Parse in Load reads
             // them the same on any locale.
             rk.SetValue("partiteGiocate", encrypt(gamesPlayed.ToString(CultureInfo.InvariantCulture)));

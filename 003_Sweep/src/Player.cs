@@ -581,7 +581,7 @@ namespace Sweep
                                 {
                                     if (((Card)table.CardsOnTable[i]).Selected)
                                     {
-                                        lastTakenCards.Add((Card)table.CardsOnTable[i]);
+                                        lastTakenCards.Add(table.CardsOnTable[i]);
 
                                         // Modificato 09/07/2007
                                         ((Card)table.CardsOnTable[i]).Selected = false;
@@ -1059,8 +1059,7 @@ namespace Sweep
             ArrayList simulated = this.simulaPrimera(comb);
             // This is the prime gain scaled by 78/100. The arithmetic is done in short integers
             // before conversion to double, so a gain of 10 gives 780 / 100 = 7, not 7.8.
-            double percentage = (CalculatePointsInPrime(simulated) - CalculatePointsInPrime(this.cardsInPrime)) * 78 / 100;
-            return percentage;
+            return (CalculatePointsInPrime(simulated) - CalculatePointsInPrime(this.cardsInPrime)) * 78 / 100;
         }
 
         private bool controllaPerPrimera(ArrayList comb)

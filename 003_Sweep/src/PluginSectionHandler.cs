@@ -19,8 +19,6 @@ namespace Sweep{
 			PluginCollection plugins=new PluginCollection();
 			// looks if there are nodes available in the configuration file
 			if (section!=null) {
-				object plugin;
-				IPlugin pInterface;
 				// iterates trough the collection of nodes which wrap plugin information
 				foreach (XmlNode node in section.ChildNodes) {
 					// Comments and whitespace nodes inside the section, and entries with no type, are skipped.
@@ -36,9 +34,7 @@ namespace Sweep{
 						Console.WriteLine("node content: "+node.Attributes["type"].Value);
 						Console.WriteLine("type :"+Type.GetType(node.Attributes["type"].Value));
 						// instantiates an object of the found type
-						plugin=Activator.CreateInstance(Type.GetType(node.Attributes["type"].Value));
-						pInterface=(IPlugin)plugin;
-						plugins.Add(pInterface);
+						plugins.Add((IPlugin)Activator.CreateInstance(Type.GetType(node.Attributes["type"].Value)));
 					}
 					// an exception is caught if the argument is null or an empty string (String.Empty)
 					catch (ArgumentNullException ane) {
