@@ -234,7 +234,7 @@ namespace Sweep
 				}
 			}
 			short l;
-			for (l = 0; l < player1.TakenCards.Deck.Count; l--, l++)
+			for (l = 0; l < player1.TakenCards.Deck.Count;)
 			{
 				Card currentCard = (Card)player1.TakenCards.Deck[l];
 				currentCard.Selected = false;
@@ -243,7 +243,7 @@ namespace Sweep
 			}
 			player1.TakenCards.Deck.Clear();
 			short n;
-			for (n = 0; n < player2.TakenCards.Deck.Count; n--, n++)
+			for (n = 0; n < player2.TakenCards.Deck.Count;)
 			{
 				Card currentCard = (Card)player2.TakenCards.Deck[n];
 				currentCard.Selected = false;
