@@ -10,7 +10,7 @@ namespace Sweep {
 	/// </summary>
 	internal class CardDeck:IDisposable {
 		#region Fields
-		protected const short MaximumNumberOfCards=40;
+		internal const short MaximumNumberOfCards=40;
 		private Point location;
 		private short gap;
 		private short frequency;

@@ -276,7 +276,7 @@ namespace Sweep
 				{
 					// A full deck of 40 means this is the first deal of the hand, so four cards
 					// also go to the table.
-					if (dealer.Deck.NumberOfCardsInDeck == 40)
+					if (dealer.Deck.NumberOfCardsInDeck == CardDeck.MaximumNumberOfCards)
 					{
 						daiCarteAlTavolo(theTable);
 					}
